@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using ViralPicsDorronor;
+using ViralPicsDorronor.FBJeetLib;
 
 namespace ViralPics
 {

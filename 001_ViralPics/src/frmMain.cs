@@ -14,10 +14,10 @@ using System.Windows.Forms;
 using FlickrNet;
 using Newtonsoft.Json;
 using ViralPicsDorronor;
-using Page = ViralPicsDorronor.FBFenvarexLib.Page;
-using VPhoto = ViralPicsDorronor.FBFenvarexLib.VPhoto;
-using Authentication = ViralPicsDorronor.FBFenvarexLib.Authentication;
-using AppDetails = ViralPicsDorronor.FBFenvarexLib.AppDetails;
+using Page = ViralPicsDorronor.FBJeetLib.Page;
+using VPhoto = ViralPicsDorronor.FBJeetLib.VPhoto;
+using Authentication = ViralPicsDorronor.FBJeetLib.Authentication;
+using AppDetails = ViralPicsDorronor.FBJeetLib.AppDetails;
 
 namespace ViralPics
 {
@@ -803,7 +803,7 @@ namespace ViralPics
 
         private void frmMain_Shown(object sender, EventArgs e)
         {
-            Updater update = new Updater(Application.ExecutablePath.Substring(Application.ExecutablePath.LastIndexOf("\\")));
+            Updater update = new Updater(Application.ExecutablePath.Substring(Application.ExecutablePath.LastIndexOf(Path.DirectorySeparatorChar)));
             Task.Factory.StartNew(update.CheckUpdate);
         }
         #endregion
@@ -930,7 +930,7 @@ namespace ViralPics
             if (PromptNoKeyword())
                 return;
 
-            FBFenvarexLib.SearchForPageUpdates(_page);
+            Globals.SearchForPageUpdates(_page);
             string t = "Flickr will now be searched for fresh Photos as per page settings. This may take some time. Click on 'Refresh' to see if any new Photos appeared after some minutes";
             sidebox.Document.InvokeScript("ShowNotific", new string[] { t });
         }
@@ -940,7 +940,7 @@ namespace ViralPics
             if (PromptNoKeyword())
                 return;
 
-            FBFenvarexLib.SearchForTopPageUpdates(_page);
+            Globals.SearchForTopPageUpdates(_page);
             string t = "Flickr will now be searched for top Photos for this page. This will take some time. Click on 'Refresh' to see if any new Photos appeared after some minutes";
             sidebox.Document.InvokeScript("ShowNotific", new string[] { t });
         }
@@ -1109,7 +1109,7 @@ namespace ViralPics
 
         public void ShowHelp()
         {
-            string f = Globals.GetAppPath();
+            string f = Globals.GetAppDir();
             Process.Start("https://www.youtube.com/playlist?list=EXAMPLE_PLAYLIST_ID");
         }
 
@@ -1345,7 +1345,7 @@ namespace ViralPics
             {
                 Globals.lastFBAuth = FBAuth;
                 FBAuth = null;
-                if (MiscFunctions.AddPage(this))
+                if (AddPage(this))
                 {
                     content.Navigate(Globals.GetFilePath(@"main\preferences.htm"));
                     MessageBox.Show("Your App ID and App Secret has been Updated",
@@ -1362,7 +1362,7 @@ namespace ViralPics
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Asterisk);
 
-                    if (!MiscFunctions.PopulateOAuth())
+                    if (!MiscFunctions.LoadoAuths())
                     {
                         MessageBox.Show("Non-Persistent stage! Please restart your application.",
                         "Restart App.",
@@ -1372,10 +1372,11 @@ namespace ViralPics
                         Application.Exit();
                     }
                 }
+                return;
             }
 
             Globals.lastFBAuth = FBAuth;
-            bool ret = MiscFunctions.AddPage(this);
+            bool ret = AddPage(this);
             FBAuth = null;
             if (ret)
             {

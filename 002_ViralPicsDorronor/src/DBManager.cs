@@ -26,6 +26,23 @@ namespace ViralPicsDorronor
 			return cnn;
 		}
 
+		/// <summary>
+		/// Makes the data folder and creates data\database_pics.db from the schema file when the
+		/// database does not exist yet.
+		/// </summary>
+		public static void CreateDatabase(string schemaFile)
+		{
+			string dataDir = Path.Combine(Globals.GetAppDataPath(), "data");
+			if (File.Exists(Path.Combine(dataDir, "database_pics.db")))
+				return;
+
+			Directory.CreateDirectory(dataDir);
+			using (SQLiteConnection cnn = GetConnection())
+			{
+				new SQLiteCommand(File.ReadAllText(schemaFile), cnn).ExecuteNonQuery();
+			}
+		}
+
 		public static SQLiteConnection GetConnection(string connectionstring)
 		{
 			SQLiteConnection cnn = new SQLiteConnection(connectionstring);

@@ -1,6 +1,6 @@
 using System;
 using System.Threading;
-using FBJeetLib;
+using ViralPicsDorronor.FBJeetLib;
 
 namespace ViralPicsDorronor
 {

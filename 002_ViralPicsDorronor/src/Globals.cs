@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using FlickrNet;
+using ViralPicsDorronor.FBJeetLib;
 
 
 
@@ -53,6 +57,117 @@ namespace ViralPicsDorronor
 		public static Flickr GetFlickerInstance()
 		{
 			return new Flickr(ApiKey, SharedSecret);
+		}
+
+		public static Dictionary<string, Page> dictPages = new Dictionary<string, Page>();
+		public static Dictionary<string, AppDetails> dictApps = new Dictionary<string, AppDetails>();
+		/// <summary>Keyed by FBAppID.</summary>
+		public static Dictionary<string, Authentication> dictOAuth = new Dictionary<string, Authentication>();
+		/// <summary>Keyed by UserID.</summary>
+		public static Dictionary<string, TwitOAuthInfo> dictTwitOAuth = new Dictionary<string, TwitOAuthInfo>();
+		public static AppDetails lastApp;
+		public static Authentication lastFBAuth;
+		public static TwitOAuthInfo lastTwitAuth;
+		/// <summary>The splash form; its Icon is the application's icon.</summary>
+		public static Form Splash;
+
+		private static FlickrSchedular searchSchedular;
+		private static System.Threading.Timer postTimer;
+		private static readonly object postLock = new object();
+
+		/// <summary>
+		/// A setting from the environment, else its default (the real service).
+		/// </summary>
+		public static string Setting(string name, string defaultValue)
+		{
+			return Environment.GetEnvironmentVariable(name) ?? defaultValue;
+		}
+
+		public static void AddPage(Page page)
+		{
+			dictPages[page.PageID] = page;
+		}
+
+		public static void AddTwitOAuth(TwitOAuthInfo info)
+		{
+			dictTwitOAuth[info.UserID] = info;
+		}
+
+		/// <summary>The path of a view (an HTML screen) shipped beside the exe.</summary>
+		public static string GetFilePath(string view)
+		{
+			return Path.Combine(GetAppDir(), view);
+		}
+
+		public static string GetScreenFileText(string view)
+		{
+			return File.ReadAllText(GetFilePath(view));
+		}
+
+		/// <summary>(Re)starts the timed Flickr search of the pages that are due.</summary>
+		public static void StartAutoSearchTasks()
+		{
+			if (searchSchedular != null) { searchSchedular.Dispose(); }
+			searchSchedular = new FlickrSchedular();
+			searchSchedular.StartPageSearch();
+		}
+
+		/// <summary>(Re)starts the timer that posts the queued photos of the pages that are due.</summary>
+		public static void StartAutoFBPostingTasks()
+		{
+			if (postTimer != null) { postTimer.Dispose(); }
+			postTimer = new System.Threading.Timer(PostScheduledPhotos, null, 0, 60000);
+		}
+
+		/// <summary>
+		/// Posts the oldest queued photo of each page whose NextUpdateOn has passed, unless the page
+		/// has had MaxPostCountDaily posts today, and moves its NextUpdateOn by PostGap minutes.
+		/// </summary>
+		private static void PostScheduledPhotos(object state)
+		{
+			if (!Monitor.TryEnter(postLock))
+				return;
+			try
+			{
+				foreach (Page page in ViralDB.GetFBSchedularPagesFromDB().Values)
+				{
+					if (ViralDB.GetPostedPhotoCount(page.PageID, DateTime.Today) >= page.MaxPostCountDaily)
+						continue;
+
+					VPhoto vphoto = ViralDB.GetPhotoForSchedular(page.PageID);
+					if (vphoto == null)
+						continue;
+
+					MiscFunctions.SetUrl(vphoto, page);
+					if (page.PostPhotoDesc)
+						vphoto.caption = vphoto.photo.Description.Trim();
+					FBPhotoPoster.PostPhoto(page, vphoto);
+
+					page.NextUpdateOn = DateTime.Now.AddMinutes(page.PostGap);
+					ViralDB.ChangePageNextUpdateDate(page.PageID, page.NextUpdateOn);
+				}
+			}
+			catch (Exception)
+			{
+			}
+			finally
+			{
+				Monitor.Exit(postLock);
+			}
+		}
+
+		/// <summary>Searches Flickr for the page now, in the background.</summary>
+		public static void SearchForPageUpdates(Page page)
+		{
+			Task.Factory.StartNew(() => WorkerSearcher.SearchFlickr(page));
+		}
+
+		/// <summary>Searches Flickr for the page's most interesting photos now, in the background.</summary>
+		public static void SearchForTopPageUpdates(Page page)
+		{
+			Page top = page.DeepClone();
+			top.SortOrder = PhotoSearchSortOrder.InterestingnessDescending.ToString();
+			Task.Factory.StartNew(() => WorkerSearcher.SearchFlickr(top));
 		}
 
 		public static string GetAppDataPath()

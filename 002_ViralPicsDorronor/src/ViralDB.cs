@@ -215,7 +215,7 @@ namespace ViralPicsDorronor
                                 { "AppSecret", Oauth.ConsumerSecret }, 
                                 { "AccessToken", Oauth.AccessToken }, 
                                 { "AccessSecret", Oauth.AccessSecret }, 
-                                { "CreateDate", Oauth.CreateDate },
+                                { "Createdate", Oauth.CreateDate },
                                 {"IsActive", Oauth.IsActive },
                                 {"UserID", Oauth.UserID },
                                 {"ScreenName",Oauth.ScreenName }
@@ -404,7 +404,7 @@ namespace ViralPicsDorronor
                                 { "FBAppSecret", Oauth.FBAppSecret }, 
                                 { "FacebookAccessToken", Oauth.FacebookAccessToken }, 
                                 { "Success_Code", Oauth.Success_Code }, 
-                                { "CreateDate", Oauth.CreateDate },
+                                { "Createdate", Oauth.CreateDate },
                                 {"IsActive", Oauth.IsActive },
                                 {"FBAccountID", Oauth.FBAccountID },
                                 {"FBAccountName",Oauth.FBAccountName }
@@ -610,7 +610,7 @@ namespace ViralPicsDorronor
                             { "IsPrivate", page.IsPrivate }, 
                             { "PostGap", page.PostGap },
                             { "FacebookError", page.FacebookError }, 
-                            { "CreateDate", page.Createdate }, 
+                            { "Createdate", page.Createdate }, 
                             { "IsActive", page.IsActive }, 
                             { "FBScreenName", page.FBScreenName }, 
                             { "DontAutoSearch", page.DontAutoSearch },
@@ -965,6 +965,18 @@ namespace ViralPicsDorronor
             return Convert.ToInt32(dbResult);
         }
 
+        /// <summary>
+        /// Returns the number of photos posted to the page since the given time
+        /// </summary>
+        public static int GetPostedPhotoCount(string pageid, DateTime since)
+        {
+            const string sql = @"SELECT COUNT(ID) FROM Photos WHERE PageID=@pageid AND Posted=1 AND Postedon >= @since";
+            var dbResult = DBManager.ExecuteScalar(
+                    sql,
+                    new Dictionary<string, object>() { { "pageid", pageid }, { "since", since } });
+            return Convert.ToInt32(dbResult);
+        }
+
         public static int GetQueuedPhotoCount(string pageid)
         {
             const string sql = @"SELECT COUNT(ID) FROM Photos WHERE PageID=@pageid AND Posted=0 and IsQueued=1 AND IsError = 0 AND IsHide = 0";
@@ -1013,7 +1025,7 @@ namespace ViralPicsDorronor
                                                      { "Posted", false }, 
                                                      { "Downloaded", false }, 
                                                      { "Reason", "" }, 
-                                                     { "ISError", false }, 
+                                                     { "IsError", false }, 
                                                      { "IsHide", false }, 
                                                      { "PhotoData", Serialize(ph) }, 
                                                      { "PhotoID", ph.PhotoId }, 
@@ -1081,7 +1093,7 @@ namespace ViralPicsDorronor
                                                      { "Posted", false }, 
                                                      { "Downloaded", true }, 
                                                      { "Reason", "" }, 
-                                                     { "ISError", false }, 
+                                                     { "IsError", false }, 
                                                      { "IsHide", false }, 
                                                      { "PhotoData", Serialize(ph) }, 
                                                      { "PhotoID", photoID }, 
@@ -1123,7 +1135,7 @@ namespace ViralPicsDorronor
             result = DBManager.ExecuteNonQuery(sql,
                                              new Dictionary<string, object>()
                                                  {
-                                                     { "ISError", ph.IsError }, 
+                                                     { "IsError", ph.IsError }, 
                                                      { "Reason", ph.Reason }, 
                                                      { "Posted", ph.Posted }, 
                                                      { "Postedon", ph.PostedOn }, 
@@ -1131,7 +1143,7 @@ namespace ViralPicsDorronor
                                                      { "PostedID", ph.PostedID }, 
                                                      { "IsHide", ph.IsHide }, 
                                                      { "PhotoData", Serialize(ph.photo) }, 
-                                                     { "PhotoID", ph.photo.PhotoId }, 
+                                                     { "photoID", ph.photo.PhotoId }, 
                                                      { "IsQueued", ph.IsQueued }, 
                                                      { "QueuedOn", DateTime.Now }
                                                  });

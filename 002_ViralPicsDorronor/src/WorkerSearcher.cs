@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Data.SQLite;
 
 using FlickrNet;
-using FBJeetLib;
+using ViralPicsDorronor.FBJeetLib;
 
 
 namespace ViralPicsDorronor

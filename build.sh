@@ -1,0 +1,26 @@
+#!/usr/bin/env bash
+# ./build.sh test   builds everything and runs all the tests (under Xvfb).
+# ./build.sh start  builds and starts ViralPics with its settings pointed at the stand-ins
+#                   (the web services stand-in on 127.0.0.1:8765 and the local Flickr catalog).
+set -euo pipefail
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+dotnet build tests/ViralPics.Tests.csproj -nologo -v q -clp:ErrorsOnly
+
+case "${1:-test}" in
+  test)
+    export XDG_CONFIG_HOME="$(mktemp -d)"
+    packages="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')"
+    xvfb-run -a -s "-screen 0 1400x900x24" \
+      mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Debug/ViralPics.Tests.dll -parallel none
+    ;;
+  start)
+    export VIRALPICS_GRAPH_URL=http://127.0.0.1:8765
+    export VIRALPICS_TWITTER_URL=http://127.0.0.1:8765
+    export VIRALPICS_UPDATE_URL=http://127.0.0.1:8765/update
+    mono stubs/WebServices/bin/Debug/WebServices.exe 8765 &
+    trap 'kill $!' EXIT
+    if [ -n "${DISPLAY:-}" ]; then mono 001_ViralPics/bin/Debug/ViralPics.exe
+    else xvfb-run -a -s "-screen 0 1400x900x24" mono 001_ViralPics/bin/Debug/ViralPics.exe; fi
+    ;;
+esac
