@@ -11,8 +11,8 @@ case "${1:-test}" in
   test)
     export XDG_CONFIG_HOME="$(mktemp -d)"
     packages="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')"
-    xvfb-run -a -s "-screen 0 1400x900x24" \
-      mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Debug/ViralPics.Tests.dll -parallel none
+    timeout 1500 xvfb-run -a -s "-screen 0 1400x900x24" \
+      mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Debug/ViralPics.Tests.dll -parallel none -noappdomain
     ;;
   start)
     export VIRALPICS_GRAPH_URL=http://127.0.0.1:8765

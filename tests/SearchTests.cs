@@ -48,6 +48,7 @@ namespace ViralPics.Tests
             WorkerSearcher.SearchFlickr(page);
 
             Assert.Equal(new[] { "2001", "2002" }, StoredPhotoIDs(page.PageID).OrderBy(x => x));
+            page.DeletePage();
         }
 
         [Fact]

@@ -14,6 +14,12 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+namespace System.Runtime.CompilerServices
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    sealed class ModuleInitializerAttribute : Attribute { }
+}
+
 namespace ViralPics.Tests
 {
     /// <summary>
@@ -23,7 +29,7 @@ namespace ViralPics.Tests
     public static class TestEnv
     {
         public static readonly string Dir = Path.Combine(Path.GetTempPath(), "viralpics-tests-" + Guid.NewGuid().ToString("N"));
-        public static readonly string Here = AppDomain.CurrentDomain.BaseDirectory;
+        public static readonly string Here = Path.GetDirectoryName(typeof(TestEnv).Assembly.Location);
         public static readonly WebServices.Server Server;
 
         static TestEnv()
@@ -41,6 +47,12 @@ namespace ViralPics.Tests
             Environment.SetEnvironmentVariable("VIRALPICS_TWITTER_URL", Server.BaseUrl);
             Environment.SetEnvironmentVariable("VIRALPICS_UPDATE_URL", Server.BaseUrl + "/update");
             Globals.Splash = new Form { Icon = SystemIcons.Application };
+        }
+
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Init()
+        {
+            Environment.SetEnvironmentVariable("VIRALPICS_GRAPH_URL", Server.BaseUrl);
         }
 
         static int counter;
@@ -118,9 +130,12 @@ namespace ViralPics.Tests
         public static void Run(Action action, Func<Form, bool> onForm = null, DialogResult yesNo = DialogResult.Yes)
         {
             var done = new HashSet<Form>();
+            Exception failure = null;
             var timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
+                try
+                {
                 foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                 {
                     if (!form.Visible || done.Contains(form))
@@ -138,11 +153,20 @@ namespace ViralPics.Tests
                         done.Add(form);
                     }
                 }
+                }
+                catch (Exception ex)
+                {
+                    failure = failure ?? ex;
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                        form.DialogResult = DialogResult.Cancel;
+                }
             };
             Messages.Clear();
             timer.Start();
             try { action(); }
             finally { timer.Stop(); timer.Dispose(); }
+            if (failure != null)
+                throw new Exception("A dialog could not be answered", failure);
         }
 
         public static T Find<T>(Form form, string name) where T : Control

@@ -17,6 +17,8 @@ namespace ViralPics
         readonly bool onlyOAuth;
         string appID;
         string appSecret;
+        /// <summary>The Authentication saved without an account, which this login replaces.</summary>
+        Authentication waiting;
         Authentication auth;
 
         public AddPage(bool onlyOAuth)
@@ -38,6 +40,7 @@ namespace ViralPics
         {
             if (Globals.lastFBAuth != null && string.IsNullOrEmpty(Globals.lastFBAuth.FBAccountID))
             {
+                waiting = Globals.lastFBAuth;
                 appID = Globals.lastFBAuth.FBAppID;
                 appSecret = Globals.lastFBAuth.FBAppSecret;
             }
@@ -86,6 +89,8 @@ namespace ViralPics
             auth.IsActive = true;
             auth.FBAccountID = (string)account["id"];
             auth.FBAccountName = (string)account["name"];
+            if (waiting != null)
+                waiting.DeleteFromDB();
             auth.InsertIntoDB();
             Globals.lastFBAuth = auth;
             Globals.dictOAuth[appID] = auth;

@@ -108,7 +108,7 @@ namespace WebServices
 
             if (path == "/update")
                 return JsonConvert.SerializeObject(data["update"]);
-            if (path.StartsWith("/oauth/") && request.Headers["Authorization"] != null || path.StartsWith("/1.1/"))
+            if (path.StartsWith("/oauth/") && request.Headers["Authorization"] != null || path == "/oauth/authorize" || path.StartsWith("/1.1/"))
                 return Twitter(request, path, query, form, parts, ref status, ref type);
             return Facebook(request, path, query, parts, ref status, ref type);
         }
