@@ -12,7 +12,8 @@ case "${1:-test}" in
     export XDG_CONFIG_HOME="$(mktemp -d)"
     packages="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')"
     timeout 1500 xvfb-run -a -s "-screen 0 1400x900x24" \
-      mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Debug/ViralPics.Tests.dll -parallel none -noappdomain
+      mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Debug/ViralPics.Tests.dll -parallel none -noappdomain \
+      | tee /dev/stderr | awk '/Total: /{gsub(",",""); print $3-$5-$7-$9 " passed, " $5+$7 " failed, " $9 " skipped"}'
     ;;
   start)
     export VIRALPICS_GRAPH_URL=http://127.0.0.1:8765

@@ -129,7 +129,7 @@ namespace ViralPics.Tests
 
         public static void Run(Action action, Func<Form, bool> onForm = null, DialogResult yesNo = DialogResult.Yes)
         {
-            var done = new HashSet<Form>();
+            var done = new HashSet<Form>(Application.OpenForms.Cast<Form>());
             Exception failure = null;
             var timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>

@@ -42,6 +42,7 @@ namespace ViralPics.Tests
             Assert.Equal(new[] { "ann", "bob" }, saved.flickrUserIDs);
             Assert.Equal(new[] { "Carpe diem" }, saved.arrQuotes);
             Assert.Equal(0, saved.phSettings.Position);
+            page.DeletePage();
         }
 
         [Fact]
