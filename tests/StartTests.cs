@@ -53,8 +53,8 @@ namespace ViralPics.Tests
                 main.WindowState = FormWindowState.Normal;
                 main.Size = new Size(900, 600);
                 main.Close();
-                var balloonGone = DateTime.Now.AddSeconds(11);
-                WaitFor(() => DateTime.Now > balloonGone, 15);
+                var tray = (NotifyIcon)typeof(frmMain).GetField("notify", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(main);
+                tray.Visible = false;
             }
             using (var again = new frmMain())
             {

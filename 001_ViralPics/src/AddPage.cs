@@ -112,8 +112,8 @@ namespace ViralPics
         }
 
         /// <summary>
-        /// Each ticked page is saved with the defaults a new page gets, its folders made, and
-        /// added to Globals.
+        /// Each ticked page is saved with a new Page's defaults (those AddTwitter gives a page), its
+        /// folders made, and added to Globals.
         /// </summary>
         private void btnAddPages_Click(object sender, EventArgs e)
         {
@@ -128,13 +128,6 @@ namespace ViralPics
                 Page fbPage = new Page();
                 fbPage.PageID = item.ID;
                 fbPage.FBScreenName = item.Name;
-                fbPage.PostGap = 45;
-                fbPage.AutoUpdate = false;
-                fbPage.MaxPostCountDaily = 15;
-                fbPage.IsPrivate = false;
-                fbPage.Createdate = DateTime.Now;
-                fbPage.IsActive = true;
-                fbPage.Note = "";
                 fbPage.NextSearchOn = DateTime.Now;
                 fbPage.Client_ID = appID;
                 fbPage.access_token = item.Token;
