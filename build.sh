@@ -11,9 +11,14 @@ case "${1:-test}" in
   test)
     export XDG_CONFIG_HOME="$(mktemp -d)"
     packages="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')"
+    log="$(mktemp)"
+    status=0
     timeout 1500 xvfb-run -a -s "-screen 0 1400x900x24" \
       mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Debug/ViralPics.Tests.dll -parallel none -noappdomain \
-      | tee /dev/stderr | awk '/Total: /{gsub(",",""); print $3-$5-$7-$9 " passed, " $5+$7 " failed, " $9 " skipped"}'
+      > "$log" 2>&1 || status=$?
+    cat "$log"
+    awk '/Total: /{gsub(",",""); print $3-$5-$7-$9 " passed, " $5+$7 " failed, " $9 " skipped"}' "$log"
+    exit $status
     ;;
   start)
     export VIRALPICS_GRAPH_URL=http://127.0.0.1:8765

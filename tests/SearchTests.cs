@@ -66,6 +66,7 @@ namespace ViralPics.Tests
         public void StartPageSearch_SearchesOnlyDuePagesWithFewerThanTenUnpostedPhotos()
         {
             Catalog(Enumerable.Range(1, 12).Select(i => Row((4000 + i).ToString(), "ann", "due")).ToArray());
+            DBManager.ExecuteNonQuery("UPDATE page SET DontAutoSearch = 1", null);
             var due = NewPage("due");
             var full = NewPage("due");
             foreach (var photo in new FlickrNet.Flickr("", "").PhotosSearch(new FlickrNet.PhotoSearchOptions { Tags = "due" }).Take(10))
@@ -77,9 +78,10 @@ namespace ViralPics.Tests
             using (var schedular = new FlickrSchedular())
             {
                 schedular.StartPageSearch();
-                WaitFor(() => StoredPhotoIDs(due.PageID).Count == 12);
+                WaitFor(() => ViralDB.GetAllPagesFromDB()[due.PageID].NextSearchOn > DateTime.Now);
             }
 
+            Assert.Equal(12, StoredPhotoIDs(due.PageID).Count);
             Assert.Equal(10, StoredPhotoIDs(full.PageID).Count);
             Assert.Empty(StoredPhotoIDs(later.PageID));
         }

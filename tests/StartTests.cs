@@ -46,6 +46,7 @@ namespace ViralPics.Tests
         [Fact]
         public void MainWindow_OpensAndRemembersItsSize()
         {
+            DBManager.ExecuteNonQuery("UPDATE page SET DontAutoSearch = 1", null);
             using (var main = new frmMain())
             {
                 main.Show();
