@@ -19,7 +19,6 @@ namespace ViralPics
         string appSecret;
         /// <summary>The Authentication saved without an account, which this login replaces.</summary>
         Authentication waiting;
-        Authentication auth;
 
         public AddPage(bool onlyOAuth)
         {
@@ -80,7 +79,7 @@ namespace ViralPics
             }
 
             JObject account = FBImpl.GetAccount(longToken);
-            auth = new Authentication();
+            Authentication auth = new Authentication();
             auth.FBAppID = appID;
             auth.FBAppSecret = appSecret;
             auth.FacebookAccessToken = token;
