@@ -1,7 +1,8 @@
 #!/usr/bin/env bash
 # ./build.sh test   builds everything and runs all the tests (under Xvfb).
 # ./build.sh start  builds and starts ViralPics with its settings pointed at the stand-ins
-#                   (the web services stand-in on 127.0.0.1:8765 and the local Flickr catalog).
+#                   (the web services stand-in on 127.0.0.1:8765, which also serves the photos
+#                   of the local Flickr catalog).
 set -euo pipefail
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
@@ -24,6 +25,7 @@ case "${1:-test}" in
     export VIRALPICS_GRAPH_URL=http://127.0.0.1:8765
     export VIRALPICS_TWITTER_URL=http://127.0.0.1:8765
     export VIRALPICS_UPDATE_URL=http://127.0.0.1:8765/update
+    export VIRALPICS_FLICKR_PHOTOS_URL=http://127.0.0.1:8765
     mono stubs/WebServices/bin/Debug/WebServices.exe 8765 &
     trap 'kill $!' EXIT
     if [ -n "${DISPLAY:-}" ]; then mono 001_ViralPics/bin/Debug/ViralPics.exe

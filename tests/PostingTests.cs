@@ -29,10 +29,12 @@ namespace ViralPics.Tests
             return page;
         }
 
-        static VPhoto SavePhoto(Page page, string file, bool queued = true, string description = "A quiet lake")
+        /// <summary>Saves the photo of the shipped catalog whose image is blank{n}.png, as a search would.</summary>
+        static VPhoto SavePhoto(Page page, int n, bool queued = true, string description = "A quiet lake")
         {
-            string url = new Uri(file).AbsoluteUri;
-            var photo = new FlickrNet.Photo { PhotoId = NewID("8"), Title = "Lake", Description = description, SquareThumbnailUrl = url, LargeUrl = url, Medium640Url = url };
+            Environment.SetEnvironmentVariable("VIRALPICS_FLICKR_CATALOG", Path.Combine(Here, "catalog", "catalog.tsv"));
+            var photo = new FlickrNet.Flickr("", "").PhotosSearch(new FlickrNet.PhotoSearchOptions { PerPage = 500 }).Single(p => p.PhotoId == "520000000" + n);
+            photo.Description = description;
             ViralDB.SavePhoto(photo, page.PageID, queued);
             return ViralDB.GetPhotoFromID(Convert.ToInt32(DBManager.ExecuteScalar("SELECT MAX(ID) FROM Photos")));
         }
@@ -61,7 +63,7 @@ namespace ViralPics.Tests
         {
             FacebookLogin();
             var page = SavedPage("7001", AppTypes.Facebook, App, p => p.Note = "Follow us");
-            var photo = SavePhoto(page, Png(1), queued: false);
+            var photo = SavePhoto(page, 1, queued: false);
 
             PostFromList(page, photo);
 
@@ -76,7 +78,7 @@ namespace ViralPics.Tests
         {
             var account = TwitterLogin();
             var page = SavedPage(account.UserID, AppTypes.Twitter, account.UserID);
-            var photo = SavePhoto(page, Png(2), queued: false, description: "Sun & sea! 100% ☀ (really)");
+            var photo = SavePhoto(page, 2, queued: false, description: "Sun & sea! 100% ☀ (really)");
 
             PostFromList(page, photo);
 
@@ -89,7 +91,7 @@ namespace ViralPics.Tests
         public void PostPhoto_WithARefusedTokenListsTheErrorAndMarksThePage()
         {
             var page = SavedPage("7001", AppTypes.Facebook, App, p => p.access_token = "refused");
-            var photo = SavePhoto(page, Png(1), queued: false);
+            var photo = SavePhoto(page, 1, queued: false);
 
             PostFromList(page, photo);
 
@@ -103,19 +105,19 @@ namespace ViralPics.Tests
         {
             FacebookLogin();
             var page = SavedPage("7002", AppTypes.Facebook, App, p => { p.AutoUpdate = true; p.NextUpdateOn = DateTime.Now.AddMinutes(-1); p.PostGap = 30; });
-            var first = SavePhoto(page, Png(2));
-            var second = SavePhoto(page, Png(3));
+            var first = SavePhoto(page, 2);
+            var second = SavePhoto(page, 3);
             var full = SavedPage(NewID("p"), AppTypes.Facebook, App, p => { p.AutoUpdate = true; p.NextUpdateOn = DateTime.Now.AddMinutes(-1); p.MaxPostCountDaily = 1; });
-            var today = SavePhoto(full, Png(1));
+            var today = SavePhoto(full, 1);
             today.Posted = true;
             today.PostedOn = DateTime.Now;
             ViralDB.UpdatePhoto(today);
-            var waiting = SavePhoto(full, Png(1));
+            var waiting = SavePhoto(full, 1);
 
             Globals.StartAutoFBPostingTasks();
             WaitFor(() => ViralDB.GetAllPagesFromDB()["7002"].NextUpdateOn > DateTime.Now);
 
-            Assert.True(ViralDB.GetPhotoFromID(first.ID).Posted);
+            Assert.Equal(File.ReadAllBytes(Png(2)), File.ReadAllBytes(Kept("facebook/7002", ViralDB.GetPhotoFromID(first.ID).PostedID + ".jpg")));
             Assert.False(ViralDB.GetPhotoFromID(second.ID).Posted);
             Assert.False(ViralDB.GetPhotoFromID(waiting.ID).Posted);
             Assert.InRange(ViralDB.GetAllPagesFromDB()["7002"].NextUpdateOn, DateTime.Now.AddMinutes(29), DateTime.Now.AddMinutes(31));

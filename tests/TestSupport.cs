@@ -46,6 +46,7 @@ namespace ViralPics.Tests
             Environment.SetEnvironmentVariable("VIRALPICS_GRAPH_URL", Server.BaseUrl);
             Environment.SetEnvironmentVariable("VIRALPICS_TWITTER_URL", Server.BaseUrl);
             Environment.SetEnvironmentVariable("VIRALPICS_UPDATE_URL", Server.BaseUrl + "/update");
+            Environment.SetEnvironmentVariable("VIRALPICS_FLICKR_PHOTOS_URL", Server.BaseUrl);
             Globals.Splash = new Form { Icon = SystemIcons.Application };
         }
 

@@ -2,13 +2,17 @@
 // members ViralPics calls and answers PhotosSearch from a local catalog of photos: a tab-separated
 // file named by the setting VIRALPICS_FLICKR_CATALOG (default: catalog/catalog.tsv beside this
 // assembly). Columns: id, owner, title, description, tags (comma-separated), license id,
-// date taken, date posted, views, image file (relative to the catalog).
+// date taken, date posted, views, image file (relative to the catalog). Photo URLs take Flickr's
+// form, BASE/SERVER/ID_SECRET_SIZE.jpg (sizes s, t, m, w, z, b), with BASE the setting
+// VIRALPICS_FLICKR_PHOTOS_URL (default: Flickr's photo host); the web services stand-in serves them.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace FlickrNet
 {
@@ -99,6 +103,11 @@ namespace FlickrNet
             }
         }
 
+        public static string PhotosUrl
+        {
+            get { return Environment.GetEnvironmentVariable("VIRALPICS_FLICKR_PHOTOS_URL") ?? "https://live.staticflickr.com"; }
+        }
+
         public PhotoCollection PhotosSearch(PhotoSearchOptions options)
         {
             IEnumerable<Photo> photos = ReadCatalog(CatalogPath);
@@ -154,14 +163,16 @@ namespace FlickrNet
 
         static List<Photo> ReadCatalog(string path)
         {
-            string folder = Path.GetDirectoryName(Path.GetFullPath(path));
             var photos = new List<Photo>();
             foreach (string line in File.ReadAllLines(path).Skip(1))
             {
                 string[] c = line.Split('\t');
                 if (c.Length < 10)
                     continue;
-                string url = new Uri(Path.Combine(folder, c[9])).AbsoluteUri;
+                string secret;
+                using (var md5 = MD5.Create())
+                    secret = string.Concat(md5.ComputeHash(Encoding.UTF8.GetBytes(c[0])).Take(5).Select(b => b.ToString("x2")));
+                Func<string, string> url = size => PhotosUrl + "/65535/" + c[0] + "_" + secret + "_" + size + ".jpg";
                 var photo = new Photo
                 {
                     PhotoId = c[0], OwnerName = c[1], Title = c[2], Description = c[3],
@@ -169,8 +180,8 @@ namespace FlickrNet
                     DateTaken = DateTime.Parse(c[6], CultureInfo.InvariantCulture),
                     DateUploaded = DateTime.Parse(c[7], CultureInfo.InvariantCulture),
                     Views = int.Parse(c[8]),
-                    SquareThumbnailUrl = url, ThumbnailUrl = url, SmallUrl = url,
-                    MediumUrl = url, Medium640Url = url, LargeUrl = url
+                    SquareThumbnailUrl = url("s"), ThumbnailUrl = url("t"), SmallUrl = url("m"),
+                    MediumUrl = url("w"), Medium640Url = url("z"), LargeUrl = url("b")
                 };
                 foreach (string tag in Words(c[4], ','))
                     photo.Tags.Add(tag);

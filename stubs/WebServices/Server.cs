@@ -1,8 +1,9 @@
 // Stand-in for the web services ViralPics talks to: Facebook's Graph API (with its login page),
-// Twitter's API (OAuth 1.0a, with its PIN page) and the update service, in one small HTTP server
-// on 127.0.0.1. Apps, users and pages come from a data file (webservices.json); the tokens it
-// issues live in memory; what is posted is kept on disk. Not the real services: only what
-// ViralPics calls.
+// Twitter's API (OAuth 1.0a, with its PIN page), the update service and Flickr's photo host (the
+// Flickr stand-in's catalog images), in one small HTTP server on 127.0.0.1. Apps, users and pages
+// come from a data file (webservices.json); the long-lived tokens it issues are kept in tokens.json
+// in the posted folder, login codes and request tokens in memory; what is posted is kept on disk.
+// Not the real services: only what ViralPics calls.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -28,6 +29,7 @@ namespace WebServices
         readonly ConcurrentDictionary<string, string> fbTokens = new ConcurrentDictionary<string, string>();
         /// <summary>Twitter tokens: value = kind|consumerKey|secret|userId|pin.</summary>
         readonly ConcurrentDictionary<string, string[]> twTokens = new ConcurrentDictionary<string, string[]>();
+        readonly string tokensFile;
         int nextId = 1000;
 
         public string BaseUrl { get; private set; }
@@ -38,6 +40,13 @@ namespace WebServices
         {
             data = JObject.Parse(File.ReadAllText(dataFile));
             this.postedDir = postedDir;
+            tokensFile = Path.Combine(postedDir, "tokens.json");
+            if (File.Exists(tokensFile))
+            {
+                JObject saved = JObject.Parse(File.ReadAllText(tokensFile));
+                fbTokens = saved["facebook"].ToObject<ConcurrentDictionary<string, string>>();
+                twTokens = saved["twitter"].ToObject<ConcurrentDictionary<string, string[]>>();
+            }
             BaseUrl = "http://127.0.0.1:" + port;
             listener.Prefixes.Add(BaseUrl + "/");
         }
@@ -79,21 +88,36 @@ namespace WebServices
 
             int status = 200;
             string type = "application/json";
-            string body;
+            byte[] bytes;
             try
             {
-                body = Handle(context.Request, ref status, ref type);
+                Match photo = Regex.Match(context.Request.Url.AbsolutePath, "^/[^/]+/([^/_]+)_[^/_]+_[a-z]\\.jpg$");
+                bytes = photo.Success ? FlickrImage(photo.Groups[1].Value, ref status, ref type) : Encoding.UTF8.GetBytes(Handle(context.Request, ref status, ref type));
             }
             catch (Exception ex)
             {
                 status = 500;
-                body = JsonConvert.SerializeObject(new { error = new { message = ex.Message, type = "ServerError" } });
+                bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new { error = new { message = ex.Message, type = "ServerError" } }));
             }
-            byte[] bytes = Encoding.UTF8.GetBytes(body);
             context.Response.StatusCode = status;
-            context.Response.ContentType = type + "; charset=utf-8";
+            context.Response.ContentType = type.StartsWith("image/") ? type : type + "; charset=utf-8";
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();
+        }
+
+        /// <summary>The catalog image of a Flickr photo id, in any size.</summary>
+        static byte[] FlickrImage(string id, ref int status, ref string type)
+        {
+            string catalog = FlickrNet.Flickr.CatalogPath;
+            string[] row = File.ReadLines(catalog).Skip(1).Select(l => l.Split('\t')).FirstOrDefault(c => c.Length >= 10 && c[0] == id);
+            if (row == null)
+            {
+                status = 404;
+                type = "text/plain";
+                return Encoding.UTF8.GetBytes("Photo not found");
+            }
+            type = "image/png";
+            return File.ReadAllBytes(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(catalog)), row[9]));
         }
 
         string Handle(HttpListenerRequest request, ref int status, ref string type)
@@ -191,6 +215,8 @@ namespace WebServices
         {
             string token = kind.ToUpperInvariant() + Guid.NewGuid().ToString("N") + Guid.NewGuid().ToString("N");
             fbTokens[token] = string.Join("|", kind, appId, userId, pageId);
+            if (kind != "code")
+                SaveTokens();
             return token;
         }
 
@@ -198,6 +224,20 @@ namespace WebServices
         {
             string value;
             return token != null && fbTokens.TryGetValue(token, out value) ? value.Split('|') : null;
+        }
+
+        /// <summary>Writes the long-lived tokens (not login codes or request tokens) to tokens.json.</summary>
+        void SaveTokens()
+        {
+            lock (fbTokens)
+            {
+                Directory.CreateDirectory(postedDir);
+                File.WriteAllText(tokensFile, JsonConvert.SerializeObject(new
+                {
+                    facebook = fbTokens.Where(t => !t.Value.StartsWith("code|")).ToDictionary(t => t.Key, t => t.Value),
+                    twitter = twTokens.Where(t => t.Value[0] == "access").ToDictionary(t => t.Key, t => t.Value)
+                }));
+            }
         }
 
         static string Token(string token)
@@ -260,6 +300,7 @@ namespace WebServices
                 twTokens.TryRemove(oauth["oauth_token"], out _);
                 string t = token[3] + "-" + Guid.NewGuid().ToString("N"), secret = Guid.NewGuid().ToString("N");
                 twTokens[t] = new[] { "access", token[1], secret, token[3], "" };
+                SaveTokens();
                 JToken user = data["twitter"]["users"].First(u => (string)u["id"] == token[3]);
                 return "oauth_token=" + t + "&oauth_token_secret=" + secret + "&user_id=" + token[3] + "&screen_name=" + (string)user["screen_name"];
             }
