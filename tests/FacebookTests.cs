@@ -54,6 +54,13 @@ namespace ViralPics.Tests
         }
 
         [Fact]
+        public void AppManager_OpenedForATypeShowsThatType()
+        {
+            using (var form = new frmAppManager(AppTypes.Twitter))
+                Assert.Equal(AppTypes.Twitter, form.appType);
+        }
+
+        [Fact]
         public void AddPage_LogsInAndSavesTheTickedPages()
         {
             Globals.lastApp = FacebookApp();

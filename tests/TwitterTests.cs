@@ -78,6 +78,11 @@ namespace ViralPics.Tests
             Assert.Equal("AddTwitter " + TwKey, asked);
             Assert.StartsWith("Authorization failed with Twitter UserID : 8888", Ui.Messages[0]);
             ViralDB.DeleteTwitOAuth("8888");
+
+            asked = null;
+            using (var main = new frmMain())
+                Ui.Run(() => main.PopulateTwitOAuth("7777"), f => { asked = f.Name + " " + Globals.lastApp.AppID; f.Close(); return true; });
+            Assert.Equal("AddTwitter " + TwKey, asked);
         }
     }
 }

@@ -61,6 +61,8 @@ namespace ViralPics.Tests
             Assert.Equal(23, ViralDB.GetUnpostedPhotoCount(page.PageID));
             Assert.Equal(new[] { ids[3], ids[1] }, ViralDB.GetUnpostedQueuedPhotos(page.PageID, 1, 20, 0).Select(p => p.ID));
             Assert.Equal(ids[3], ViralDB.GetPhotoForSchedular(page.PageID).ID);
+            var firstQueued = ViralDB.GetUnpostedQueuedPhotos(page.PageID, 1, 1, 0).Single();
+            Assert.Equal(new[] { ids[1] }, ViralDB.GetUnpostedQueuedPhotos(page.PageID, 2, 1, firstQueued.ID).Select(p => p.ID));
             Assert.Null(ViralDB.GetUnpostedQueuedPhotos(NewPage().PageID, 1, 20, 0));
         }
 
@@ -72,6 +74,8 @@ namespace ViralPics.Tests
 
             ViralDB.HidePhotoFromID(ids[0]);
             var posted = ViralDB.GetPhotoFromID(ids[1]);
+            var other = NewPage();
+            ViralDB.SavePhoto(posted.photo, other.PageID, false);
             posted.Posted = true;
             posted.PostedOn = DateTime.Now;
             posted.PostedID = "post1";
@@ -85,6 +89,9 @@ namespace ViralPics.Tests
             Assert.Equal("post1", ViralDB.GetPhotoFromID(ids[1]).PostedID);
             Assert.Equal(1, ViralDB.GetErrorPhotoCount(page.PageID));
             Assert.Equal("refused", ViralDB.GetPhotos(true, false, false, page.PageID, 1, 40, 0).Single().Reason);
+            Assert.Equal(new[] { ids[1] }, ViralDB.GetPhotos(false, true, false, page.PageID, 1, 40, 0).Select(p => p.ID));
+            Assert.Single(ViralDB.GetUnpostedPhotos(other.PageID, 1, 20, 0));
+            other.DeletePage();
 
             ViralDB.DeletePhotoError(page.PageID);
             Assert.Equal(0, ViralDB.GetErrorPhotoCount(page.PageID));
@@ -93,9 +100,23 @@ namespace ViralPics.Tests
             ViralDB.ClearHistory(page.PageID);
             Assert.Equal(new[] { ids[3] }, StoredPhotoIDs(page.PageID).Select(id => ViralDB.GetUnpostedPhotos(page.PageID, 1, 20, 0).Single().ID));
 
+            DBManager.ExecuteNonQuery("UPDATE Photos SET PhotoData='' WHERE ID=@id", new Dictionary<string, object> { { "id", ids[3] } });
+            Assert.Equal(ids[3], ViralDB.GetUnpostedPhotos(page.PageID, 1, 20, 0).Single().ID);
+
             page.DeletePage();
             Assert.False(ViralDB.IsExistingPage(page.PageID));
             Assert.Empty(StoredPhotoIDs(page.PageID));
+        }
+
+        [Fact]
+        public void GetOAuth_KeepsTheNewestLoginOfAnAppThatTwoAccountsUse()
+        {
+            string app = NewID("app");
+            foreach (string token in new[] { "older", "newer" })
+                new Authentication { FBAppID = app, FBAccountID = NewID(token), FacebookAccessToken = token, IsActive = true, CreateDate = DateTime.Now }.InsertIntoDB();
+
+            Assert.Equal("newer", ViralDB.GetOAuth()[app].FacebookAccessToken);
+            ViralDB.DeleteAPIANDPageAppID(app);
         }
     }
 }

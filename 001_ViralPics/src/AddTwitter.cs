@@ -69,13 +69,8 @@ namespace ViralPics
                     }
                 }
 
-                // The account is stored and registered in Globals before its credentials are
+                // The account is stored and registered in Globals only once its credentials are
                 // verified. If verification fails, the method returns and the dialog stays open.
-                oAuth.InsertIntoDB();
-                Globals.lastTwitAuth = oAuth;
-
-                Globals.AddTwitOAuth(oAuth);
-
                 if (TwitImpl.Verify_Credentials(oAuth))
                 {
                     MessageBox.Show("Your Twitter Account: " + oAuth.ScreenName + " Added successully.", "Success", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -85,6 +80,11 @@ namespace ViralPics
                     MessageBox.Show("Problem occured while adding your twitter account. You may try again later.", "Failure", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return;
                 }
+                oAuth.InsertIntoDB();
+                Globals.lastTwitAuth = oAuth;
+
+                Globals.AddTwitOAuth(oAuth);
+
                 // The posting page uses the Twitter user ID as both PageID and Client_ID.
                 // Defaults: a post gap of 45, at most 15 posts a day, auto-update off, next search
                 // due now.

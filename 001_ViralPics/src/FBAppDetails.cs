@@ -73,7 +73,7 @@ namespace ViralPics
 
             // The duplicate prompt appears only when no existing page was passed in. Answering No
             // leaves the form open.
-            if (AppDetails.IsExistsinDB(appid, AppTypes.Facebook) && string.IsNullOrEmpty(_page.PageID))
+            if (AppDetails.IsExistsinDB(appid, appType) && string.IsNullOrEmpty(_page.PageID))
             {
                 var ans = MessageBox.Show("App ID already exists in Database. Would you like to Update?\r\n\r\nPlease Click 'YES' to update or Click 'NO' to enter New.", "Existing FB App ID", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (ans == DialogResult.No)

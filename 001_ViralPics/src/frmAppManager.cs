@@ -50,6 +50,11 @@ namespace ViralPics
         public frmAppManager(AppTypes AppType)
         {
             InitializeComponent();
+            this.appType = AppType;
+            // The page loads only after the form is shown; its DocumentCompleted then fills the
+            // dropdowns for appType.
+            if (content.Document == null)
+                return;
             PopulateTypes();
             foreach (HtmlElement e in content.Document.GetElementById("Apptype").Children)
             {

@@ -109,6 +109,7 @@ namespace ViralPics
                 MiscFunctions.LoadApp();
                 retval = true;
             }
+            frm.Dispose();
             return retval;
         }
 
@@ -133,6 +134,7 @@ namespace ViralPics
                     retval = true;
                     MiscFunctions.LoadApp();
                 }
+                frm.Dispose();
             }
 
             frmAppManager.Dispose();
@@ -253,6 +255,9 @@ namespace ViralPics
             if (Globals.dictTwitOAuth.Count > 0)
                 Globals.lastTwitAuth = Globals.dictTwitOAuth.ElementAt(0).Value;
 
+            // A page with no stored account logs in through the app just saved (Globals.lastApp).
+            if (!Globals.dictTwitOAuth.ContainsKey(pageid))
+                return AddTwitter(null);
             TwitOAuthInfo TwitAuth = Globals.dictTwitOAuth[pageid];
             
             if (TwitImpl.Verify_Credentials(TwitAuth) == false)
@@ -325,7 +330,11 @@ namespace ViralPics
                     }
                     else if (p.appType == AppTypes.Twitter)
                     {
-                        TwitOAuthInfo twitauth = Globals.dictTwitOAuth[p.Client_ID];
+                        TwitOAuthInfo twitauth = new TwitOAuthInfo();
+                        if (Globals.dictTwitOAuth.ContainsKey(p.Client_ID))
+                        {
+                            twitauth = Globals.dictTwitOAuth[p.Client_ID];
+                        }
 
                         if (string.IsNullOrEmpty(twitauth.ConsumerKey) && string.IsNullOrEmpty(twitauth.ConsumerSecret) && string.IsNullOrEmpty(p.Client_ID))
                         {
@@ -590,7 +599,7 @@ namespace ViralPics
             }
             foreach (HtmlElement el in content.Document.GetElementById("PhotoLicense").Children)
             {
-                if (_page.LicenseList.Contains(el.GetAttribute("value")))
+                if (_page.LicenseList.Split(',').Contains(el.GetAttribute("value")))
                     el.SetAttribute("selected", "True");
                 if (_page.LicenseList == "99")
                     break;
@@ -788,7 +797,7 @@ namespace ViralPics
                 {
                     ShowToolbar();
                     
-                        Authentication tmp = Globals.dictOAuth[_page.Client_ID];
+                        Globals.dictOAuth.TryGetValue(_page.Client_ID, out Authentication tmp);
                         if (tmp != null && !string.IsNullOrEmpty(tmp.FBAppID))
                         {
                             content.Document.GetElementById("fbappid").SetAttribute("value", tmp.FBAppID);
@@ -874,6 +883,10 @@ namespace ViralPics
                 }
                 catch (Exception)
                 { }
+                finally
+                {
+                    Cursor = Cursors.Default;
+                }
             }
         }
 

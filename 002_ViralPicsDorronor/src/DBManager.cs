@@ -57,13 +57,13 @@ namespace ViralPicsDorronor
 		/// </summary>
 		public static int ExecuteNonQuery(SQLiteConnection cnn, string query, Dictionary<string, object> param, SQLiteTransaction trans)
 		{
-			SQLiteCommand cmd = new SQLiteCommand(query, cnn, trans);
+			using SQLiteCommand cmd = new SQLiteCommand(query, cnn, trans);
 
 			if (param != null && param.Count > 0)
 			{
 				foreach (KeyValuePair<string, object> pair in param)
 				{
-					if (pair.GetType() == typeof(DateTime))
+					if (pair.Value is DateTime)
 					{
 						cmd.Parameters.Add(pair.Key, DbType.Date);
 						cmd.Parameters[pair.Key].Value = pair.Value;
@@ -117,13 +117,13 @@ namespace ViralPicsDorronor
 
 		public static Object ExecuteScalar(SQLiteConnection cnn, string query, Dictionary<string, object> param, SQLiteTransaction trans)
 		{
-			SQLiteCommand cmd = new SQLiteCommand(query, cnn, trans);
+			using SQLiteCommand cmd = new SQLiteCommand(query, cnn, trans);
 
 			if (param != null && param.Count > 0)
 			{
 				foreach (KeyValuePair<string, object> pair in param)
 				{
-					if (pair.GetType() == typeof(DateTime))
+					if (pair.Value is DateTime)
 					{
 						cmd.Parameters.Add(pair.Key, DbType.Date);
 						cmd.Parameters[pair.Key].Value = pair.Value;
@@ -177,7 +177,7 @@ namespace ViralPicsDorronor
 				{
 					foreach (KeyValuePair<string, object> pair in param)
 					{
-						if (pair.GetType() == typeof(DateTime))
+						if (pair.Value is DateTime)
 						{
 							cmd.Parameters.Add(pair.Key, DbType.Date);
 							cmd.Parameters[pair.Key].Value = pair.Value;
@@ -204,7 +204,7 @@ namespace ViralPicsDorronor
 			{
 				foreach (KeyValuePair<string, object> pair in param)
 				{
-					if (pair.GetType() == typeof(DateTime))
+					if (pair.Value is DateTime)
 					{
 						cmd.Parameters.Add(pair.Key, DbType.Date);
 						cmd.Parameters[pair.Key].Value = pair.Value;

@@ -486,9 +486,10 @@ namespace ViralPicsDorronor
                         while (reader.Read())
                         {
                             Auth = GetOAuth(reader);
-                            // Keyed by FBAppID, not by account. Two active accounts sharing an app
-                            // id would make Add throw ArgumentException.
-                            AuthDictionary.Add(Auth.FBAppID, Auth);
+                            // Keyed by FBAppID, not by account. Of two active accounts sharing an
+                            // app id, the newest login is kept.
+                            if (!AuthDictionary.ContainsKey(Auth.FBAppID))
+                                AuthDictionary.Add(Auth.FBAppID, Auth);
                             Auth = null;
 
 
@@ -1126,11 +1127,11 @@ namespace ViralPicsDorronor
         /// <returns></returns>
         public static int UpdatePhoto(VPhoto ph)
         {
-            // Every row whose photoID equals the service photo id is updated, in whichever page it
-            // sits. QueuedOn is reset to now on each call. So a queued photo that passes through
-            // here moves to the end of any QueuedOn-ordered list.
+            // Only the photo's own row is updated, so the same service photo collected for another
+            // page keeps its state. QueuedOn is reset to now on each call. So a queued photo that
+            // passes through here moves to the end of any QueuedOn-ordered list.
             const string sql =
-                @"UPDATE Photos SET IsError=@IsError, Reason=@Reason, Posted=@Posted, Postedon=@Postedon, Downloaded=@Downloaded, PostedID=@PostedID, IsHide=@IsHide, PhotoData=@PhotoData, IsQueued=@IsQueued, QueuedOn=@QueuedOn WHERE photoID=@photoID";
+                @"UPDATE Photos SET IsError=@IsError, Reason=@Reason, Posted=@Posted, Postedon=@Postedon, Downloaded=@Downloaded, PostedID=@PostedID, IsHide=@IsHide, PhotoData=@PhotoData, IsQueued=@IsQueued, QueuedOn=@QueuedOn WHERE ID=@ID";
             var result = 0;
             result = DBManager.ExecuteNonQuery(sql,
                                              new Dictionary<string, object>()
@@ -1143,7 +1144,7 @@ namespace ViralPicsDorronor
                                                      { "PostedID", ph.PostedID }, 
                                                      { "IsHide", ph.IsHide }, 
                                                      { "PhotoData", Serialize(ph.photo) }, 
-                                                     { "photoID", ph.photo.PhotoId }, 
+                                                     { "ID", ph.ID }, 
                                                      { "IsQueued", ph.IsQueued }, 
                                                      { "QueuedOn", DateTime.Now }
                                                  });
@@ -1322,9 +1323,9 @@ namespace ViralPicsDorronor
             }
 
             var serializedInfo = reader["PhotoData"].ToString();
-            // DeSerialize returns null when the stored data can't be read back. The Description
-            // access below then throws NullReferenceException.
-            photo.photo = DeSerialize(serializedInfo);
+            // DeSerialize returns null when the stored data can't be read back; such a row gets an
+            // empty photo, as GetPage gives a default PhotoSettings.
+            photo.photo = DeSerialize(serializedInfo) ?? new FlickrNet.Photo();
             if (photo.photo.Description == null)
             {
                 // A null description is replaced with an empty string so callers can use it
@@ -1447,19 +1448,17 @@ namespace ViralPicsDorronor
         public static List<VPhoto> GetUnpostedQueuedPhotos(string fbPageId, int curPage, int pagesize, int lastID)
         {
             var photosMaxID = GetQueuedPhotoMaxID(fbPageId);
-            // The cut-off compares IDs, but rows come back in QueuedOn order. So lastID must be an
-            // ID value, and a page holds up to pagesize queued rows with IDs at or below the
-            // bound, oldest queue time first.
-            var sql = @"SELECT * FROM Photos WHERE PageID=@pageid AND Posted = 0 and IsQueued=1 AND IsError = 0 AND IsHide = 0 AND ID <= @startid ORDER BY QueuedOn ASC LIMIT " + pagesize;
+            // Rows come back in QueuedOn order (ID breaks ties), oldest queue time first. The first
+            // page's bound is the highest queued ID, so it takes in every queued row.
+            var sql = @"SELECT * FROM Photos WHERE PageID=@pageid AND Posted = 0 and IsQueued=1 AND IsError = 0 AND IsHide = 0 AND ID <= @startid ORDER BY QueuedOn ASC, ID ASC LIMIT " + pagesize;
             if (photosMaxID > 0)
             {
 
                 if (curPage > 1 && lastID > 0)
                 {
                     photosMaxID = lastID;
-                    // Strictly below lastID, the same way as the unposted paging. Rows queued
-                    // later with lower IDs still fall inside this bound.
-                    sql = @"SELECT * FROM Photos WHERE PageID=@pageid AND Posted = 0 AND IsQueued=1 and IsError = 0 AND IsHide = 0 AND ID < @startid ORDER BY QueuedOn ASC LIMIT " + pagesize;
+                    // A later page continues after lastID, the last row shown, in the same order.
+                    sql = @"SELECT * FROM Photos WHERE PageID=@pageid AND Posted = 0 AND IsQueued=1 and IsError = 0 AND IsHide = 0 AND (QueuedOn, ID) > (SELECT QueuedOn, ID FROM Photos WHERE ID=@startid) ORDER BY QueuedOn ASC, ID ASC LIMIT " + pagesize;
                 }
 
                 VPhoto vPhoto = null;
@@ -1580,12 +1579,11 @@ namespace ViralPicsDorronor
                 isPosted = 1;
             }
 
-            // The starting bound always comes from the error-photo max ID, whatever flags are
-            // passed. So a call for other states returns null when this page has no visible
-            // unposted error photos.
-            var photosMaxID = GetPhotoMaxIDError(fbPageId);
             // The three flags are turned into 0 or 1 above, so only those digits are joined into
-            // the SQL text. pagesize is an int, so it is always joined as digits.
+            // the SQL text. pagesize is an int, so it is always joined as digits. The starting
+            // bound is the highest ID of the rows in the requested states, 0 when there are none.
+            var photosMaxID = Convert.ToInt32(DBManager.ExecuteScalar("SELECT IFNULL(MAX(ID), 0) FROM Photos WHERE PageID=@pageid AND Posted = " + isPosted + " AND IsError = " + isFalse + " AND IsHide = " + isHide,
+                new Dictionary<string, object>() { { "pageid", fbPageId } }));
             var sql = @"SELECT * FROM Photos WHERE PageID=@pageid AND Posted = " + isPosted + " AND IsError = " + isFalse + " AND IsHide = " + isHide + " AND ID <= @startid ORDER BY ID DESC LIMIT " + pagesize;
             if (photosMaxID > 0)
             {
