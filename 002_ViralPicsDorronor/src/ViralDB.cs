@@ -1582,8 +1582,8 @@ namespace ViralPicsDorronor
             // The three flags are turned into 0 or 1 above, so only those digits are joined into
             // the SQL text. pagesize is an int, so it is always joined as digits. The starting
             // bound is the highest ID of the rows in the requested states, 0 when there are none.
-            var photosMaxID = Convert.ToInt32(DBManager.ExecuteScalar("SELECT IFNULL(MAX(ID), 0) FROM Photos WHERE PageID=@pageid AND Posted = " + isPosted + " AND IsError = " + isFalse + " AND IsHide = " + isHide,
-                new Dictionary<string, object>() { { "pageid", fbPageId } }));
+            var photosMaxID = Convert.ToInt32(DBManager.ExecuteScalar("SELECT IFNULL(MAX(ID), 0) FROM Photos WHERE PageID=@pageid AND Posted = @posted AND IsError = @error AND IsHide = @hide",
+                new Dictionary<string, object>() { { "pageid", fbPageId }, { "posted", isPosted }, { "error", isFalse }, { "hide", isHide } }));
             var sql = @"SELECT * FROM Photos WHERE PageID=@pageid AND Posted = " + isPosted + " AND IsError = " + isFalse + " AND IsHide = " + isHide + " AND ID <= @startid ORDER BY ID DESC LIMIT " + pagesize;
             if (photosMaxID > 0)
             {
