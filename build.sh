@@ -28,7 +28,7 @@ case "${1:-test}" in
     export VIRALPICS_FLICKR_PHOTOS_URL=http://127.0.0.1:8765
     mono stubs/WebServices/bin/Debug/WebServices.exe 8765 &
     trap 'kill $!' EXIT
-    if [ -n "${DISPLAY:-}" ]; then mono 001_ViralPics/bin/Debug/ViralPics.exe
-    else xvfb-run -a -s "-screen 0 1400x900x24" mono 001_ViralPics/bin/Debug/ViralPics.exe; fi
+    if [ -n "${DISPLAY:-}" ]; then mono ViralPics/bin/Debug/ViralPics.exe
+    else xvfb-run -a -s "-screen 0 1400x900x24" mono ViralPics/bin/Debug/ViralPics.exe; fi
     ;;
 esac
