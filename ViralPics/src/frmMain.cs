@@ -448,9 +448,9 @@ namespace ViralPics
             }
 
             if (isQueuedPhotos)
-                lstPhotos = ViralDB.GetUnpostedQueuedPhotos(_page.PageID, CurPage, 20, lastID);
+                lstPhotos = ViralDB.GetUnpostedQueuedPhotos(_page.PageID, CurPage, ViralDB.PAGE_SIZE, lastID);
             else
-                lstPhotos = ViralDB.GetUnpostedPhotos(_page.PageID, CurPage, 20, lastID);
+                lstPhotos = ViralDB.GetUnpostedPhotos(_page.PageID, CurPage, ViralDB.PAGE_SIZE, lastID);
 
             StringBuilder sb = new StringBuilder();
 
@@ -923,10 +923,10 @@ namespace ViralPics
                     else
                         nPhotoCount = ViralDB.GetUnpostedPhotoCount(_page.PageID);
 
-                    if (nPhotoCount % 20 > 0)
-                        TotalPage = nPhotoCount / 20 + 1;
+                    if (nPhotoCount % ViralDB.PAGE_SIZE > 0)
+                        TotalPage = nPhotoCount / ViralDB.PAGE_SIZE + 1;
                     else
-                        TotalPage = nPhotoCount / 20;
+                        TotalPage = nPhotoCount / ViralDB.PAGE_SIZE;
 
                     content.Navigate(Globals.GetFilePath(@"main\videolist.htm"));
                 }
@@ -1551,7 +1551,7 @@ namespace ViralPics
         void ShowList()
         {
             List<VPhoto> photoslist = ViralDB.GetPhotos(true, false, false,
-                                                        _page.PageID, CurPageError, 40, lastID);
+                                                        _page.PageID, CurPageError, ViralDB.ErrorPAGE_SIZE, lastID);
 
             StringBuilder sb = new StringBuilder();
 
@@ -1619,10 +1619,10 @@ namespace ViralPics
 
                 int nPhotoCount = ViralDB.GetErrorPhotoCount(_page.PageID);
 
-                if (nPhotoCount % 40 > 0)
-                    TotalPageError = nPhotoCount / 40 + 1;
+                if (nPhotoCount % ViralDB.ErrorPAGE_SIZE > 0)
+                    TotalPageError = nPhotoCount / ViralDB.ErrorPAGE_SIZE + 1;
                 else
-                    TotalPageError = nPhotoCount / 40;
+                    TotalPageError = nPhotoCount / ViralDB.ErrorPAGE_SIZE;
 
                 content.Navigate(Globals.GetFilePath(@"main\errorlist.html"));
             }

@@ -102,7 +102,7 @@ namespace ViralPicsDorronor
 				pg.LastSearchOn = DateTime.Now;
 				ViralDB.ChangePageLastSearchDate(pg.PageID, pg.LastSearchOn);
 
-				pg.NextSearchOn = DateTime.Now.AddHours(3);
+				pg.NextSearchOn = DateTime.Now.AddHours(Globals.SEARCH_GAP);
 				ViralDB.ChangePageNextSearchDate(pg.PageID, pg.NextSearchOn);
 			}
 			catch (Exception Exception)
