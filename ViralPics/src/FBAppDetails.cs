@@ -37,8 +37,6 @@ namespace ViralPics
         private void FBAppDetails_Load(object sender, EventArgs e)
         {
             this.Icon = Globals.Splash.Icon;
-
-            this.Icon = Globals.Splash.Icon;
             content.ScriptErrorsSuppressed = true;
             if (appType == AppTypes.Facebook)
                 content.Navigate(Globals.GetFilePath("FBAppDetails\\fbappdetails.htm"));

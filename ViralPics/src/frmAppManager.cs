@@ -34,15 +34,15 @@ namespace ViralPics
                 target.AppendChild(e);
                 if (appType == AppTypes.Facebook && x == appType.ToString())
                 {
-                    (e as HtmlElement).SetAttribute("selected", "True");
+                    e.SetAttribute("selected", "True");
                 }
                 else if (appType == AppTypes.Twitter && x == appType.ToString())
                 {
-                    (e as HtmlElement).SetAttribute("selected", "True");
+                    e.SetAttribute("selected", "True");
                 }
                 else if(c==0)
                 {
-                    (e as HtmlElement).SetAttribute("selected", "True");
+                    e.SetAttribute("selected", "True");
                 }
                 c++;
             }
@@ -113,7 +113,7 @@ namespace ViralPics
                     }
                 }
             }
-            if (string.IsNullOrEmpty(target.GetAttribute("value")?.ToString().Trim()))
+            if (string.IsNullOrEmpty(target.GetAttribute("value")?.Trim()))
             {
                 HtmlElement e = content.Document.CreateElement("option");
                 e.SetAttribute("value", "None");
@@ -125,7 +125,7 @@ namespace ViralPics
         public void NextPage()
         {
             // Option values are AppIDs and are used directly as Globals.dictApps keys.
-            string val = content.Document.GetElementById("ExistsApp").GetAttribute("value")?.ToString().Trim();
+            string val = content.Document.GetElementById("ExistsApp").GetAttribute("value")?.Trim();
             if (val == null || val == "None")
             {
                 MessageBox.Show("You can not proceed without valid App details. Please Add " + appType.ToString() + " App Details first.", "None", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -147,7 +147,7 @@ namespace ViralPics
         }
         public void Delete()
         {
-            string appid = content.Document.GetElementById("ExistsApp").GetAttribute("value")?.ToString().Trim();
+            string appid = content.Document.GetElementById("ExistsApp").GetAttribute("value")?.Trim();
             if (appid == null || appid == "None")
             {
                 MessageBox.Show("Nothing available to Delete.", "None", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -180,7 +180,7 @@ namespace ViralPics
         /// </summary>
         public void ApptypeSelectedIndexChanged()
         {
-            string val = content.Document.GetElementById("Apptype").GetAttribute("value")?.ToString().Trim();
+            string val = content.Document.GetElementById("Apptype").GetAttribute("value")?.Trim();
             if (val != null)
             {
                 appType = (AppTypes)Enum.Parse(typeof(AppTypes), val);

@@ -1122,7 +1122,6 @@ namespace ViralPics
 
         public void ShowHelp()
         {
-            string f = Globals.GetAppDir();
             Process.Start("https://www.youtube.com/playlist?list=EXAMPLE_PLAYLIST_ID");
         }
 
@@ -1265,7 +1264,7 @@ namespace ViralPics
                     _page.flickrUserIDs.Add(flickruserid);
             }
 
-            bool bSuccess = _page.UpdatePage(false); 
+            _page.UpdatePage(false);
 
             Globals.StartAutoSearchTasks();
             Globals.StartAutoFBPostingTasks();

@@ -441,7 +441,7 @@ namespace ViralPicsDorronor
         {
             bool result = false;
             string updateSQL = "";
-            if (IsAPIExisting((Oauth.FBAccountID)))
+            if (IsAPIExisting(Oauth.FBAccountID))
             {
                 // Only the token and Success_Code change. App id, secret, account name and
                 // IsActive keep their stored values.
