@@ -997,11 +997,11 @@ namespace ViralPics
 
        
        
-        public void MarkScheduled(VPhoto photoID)
+        public void MarkScheduled(VPhoto vphoto)
         {
 
-            content.Document.InvokeScript("MarkScheduled", new object[] { photoID.ID });
-            lstPhotos.Remove(photoID);
+            content.Document.InvokeScript("MarkScheduled", new object[] { vphoto.ID });
+            lstPhotos.Remove(vphoto);
         }
 
         /// <summary>
@@ -1432,7 +1432,7 @@ namespace ViralPics
             bool retval = false;
             url = url.Trim();
 
-            byte[] str = null;
+            byte[] photoData = null;
 
             if (string.IsNullOrEmpty(description))
                 description = "";
@@ -1445,7 +1445,7 @@ namespace ViralPics
                 {
                     if (File.Exists(url))
                     {
-                        str = File.ReadAllBytes(url);
+                        photoData = File.ReadAllBytes(url);
                     }
                     else
                     {
@@ -1455,8 +1455,8 @@ namespace ViralPics
                 }
                 else
                 {
-                    str = MiscFunctions.GetImageFromURL(url);
-                    if (str == null || str.Length < 100)
+                    photoData = MiscFunctions.GetImageFromURL(url);
+                    if (photoData == null || photoData.Length < 100)
                     {
                         ShowStatus("You have enter Wrong URL or Photo couldn't be downloadable.", 0);
                         return retval;
@@ -1466,7 +1466,7 @@ namespace ViralPics
 
                 VPhoto photo = new VPhoto();
                 photo.Url = url;
-                photo.PhotoData = str;
+                photo.PhotoData = photoData;
                 photo.photo = new Photo();
                 photo.photo.Description = description;
                 photo.caption = description;

@@ -1561,12 +1561,12 @@ namespace ViralPicsDorronor
         /// <returns></returns>
         public static List<VPhoto> GetPhotos(bool IsError, bool IsPosted, bool IsHide, string fbPageId, int curPage, int pagesize, int lastID)
         {
-            int isFalse = 0;
+            int isError = 0;
             int isPosted = 0;
             int isHide = 0;
             if (IsError)
             {
-                isFalse = 1;
+                isError = 1;
             }
 
             if (IsHide)
@@ -1583,14 +1583,14 @@ namespace ViralPicsDorronor
             // the SQL text. pagesize is an int, so it is always joined as digits. The starting
             // bound is the highest ID of the rows in the requested states, 0 when there are none.
             var photosMaxID = Convert.ToInt32(DBManager.ExecuteScalar("SELECT IFNULL(MAX(ID), 0) FROM Photos WHERE PageID=@pageid AND Posted = @posted AND IsError = @error AND IsHide = @hide",
-                new Dictionary<string, object>() { { "pageid", fbPageId }, { "posted", isPosted }, { "error", isFalse }, { "hide", isHide } }));
-            var sql = @"SELECT * FROM Photos WHERE PageID=@pageid AND Posted = " + isPosted + " AND IsError = " + isFalse + " AND IsHide = " + isHide + " AND ID <= @startid ORDER BY ID DESC LIMIT " + pagesize;
+                new Dictionary<string, object>() { { "pageid", fbPageId }, { "posted", isPosted }, { "error", isError }, { "hide", isHide } }));
+            var sql = @"SELECT * FROM Photos WHERE PageID=@pageid AND Posted = " + isPosted + " AND IsError = " + isError + " AND IsHide = " + isHide + " AND ID <= @startid ORDER BY ID DESC LIMIT " + pagesize;
             if (photosMaxID > 0)
             {
                 if (curPage > 1 && lastID > 0)
                 {
                     photosMaxID = lastID;
-                    sql = @"SELECT * FROM Photos WHERE PageID=@pageid AND Posted = " + isPosted + " AND IsError = " + isFalse + " AND IsHide = " + isHide + " AND ID < @startid ORDER BY ID DESC LIMIT " + pagesize;
+                    sql = @"SELECT * FROM Photos WHERE PageID=@pageid AND Posted = " + isPosted + " AND IsError = " + isError + " AND IsHide = " + isHide + " AND ID < @startid ORDER BY ID DESC LIMIT " + pagesize;
                 }
 
                 VPhoto vPhoto = null;

@@ -76,11 +76,11 @@ namespace ViralPicsDorronor
 								col2 = null;
 							}
 						}
-						catch (Exception Exception)
+						catch (Exception ex)
 						{
 							// Only unknown-user errors are reported. Other per-user failures are
 							// dropped and the loop moves on.
-							if (Exception.Message.IndexOf("Unknown user", StringComparison.CurrentCultureIgnoreCase) >= 0)
+							if (ex.Message.IndexOf("Unknown user", StringComparison.CurrentCultureIgnoreCase) >= 0)
 							{
 								MessageBox.Show("Unknown User Name - " + s, "Unknown User", MessageBoxButtons.OK, MessageBoxIcon.Information);
 							}
@@ -105,9 +105,9 @@ namespace ViralPicsDorronor
 				pg.NextSearchOn = DateTime.Now.AddHours(Globals.SEARCH_GAP);
 				ViralDB.ChangePageNextSearchDate(pg.PageID, pg.NextSearchOn);
 			}
-			catch (Exception Exception)
+			catch (Exception ex)
 			{
-				MessageBox.Show(Exception.Message);
+				MessageBox.Show(ex.Message);
 			}
 		}
 
